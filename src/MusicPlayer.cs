@@ -1,0 +1,69 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+[RequireComponent(typeof(AudioSource))]
+public class MusicPlayer:MonoBehaviour {
+    public static bool Enabled = true;
+
+    public static MusicPlayer Instance;
+
+    private List<AudioClip> sounds;
+    private bool looped = false;
+
+
+    // Use this for initialization
+    void Start () {
+        Instance = this;
+        sounds = new List<AudioClip>();
+		LoadSounds();
+        PlayRandomTrack();
+	}
+
+
+    void LoadSounds(){
+        Object[] s = Resources.LoadAll("Music");
+        foreach (Object o in s){
+            AudioClip currentSound = (AudioClip)o;
+            sounds.Add(currentSound);
+        }
+    }
+
+    void Play(int i) {
+
+        if (Enabled){
+            try{
+                GetComponent<AudioSource>().clip = sounds[i];
+                GetComponent<AudioSource>().loop = false;
+                GetComponent<AudioSource>().Play();
+            }
+            catch{}
+
+        }
+    }
+
+    void Update(){
+        if (!Enabled){
+            GetComponent<AudioSource>().Stop();
+        }
+        else{
+            if (!GetComponent<AudioSource>().isPlaying){
+                PlayRandomTrack();
+            }
+        }
+    }
+
+
+
+    void PlayRandomTrack()
+    {
+        int i = (int)(Random.value * sounds.Count);
+        Play(i);
+    }
+
+
+
+
+
+
+
+}
