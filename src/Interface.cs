@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public static class Interface {
+	public static bool BannerShow = false;
+
+	public static float defaultButtonSizeX;
+	public static float defaultButtonSizeY;
+	public static float bannerSizeX;
+	public static float bannerSizeY;
+
+	public static Texture2D GetTexture(string name){
+		return (Texture2D)Resources.Load("Interface/" + name);
+	}
+
+	public static void Reinit(){
+		float wideSize = Mathf.Min(Screen.width, Screen.height);
+		defaultButtonSizeX = wideSize/7; //seven buttons side by side in the main menu
+		defaultButtonSizeY = defaultButtonSizeX;
+		if(BannerShow){
+			bannerSizeX = Screen.width;
+			bannerSizeY = wideSize/8;
+		}
+		else{
+			bannerSizeX = 0;
+			bannerSizeY = 0;
+		}
+	}
+}
