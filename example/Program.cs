@@ -84,8 +84,8 @@ public static class Program {
 			((UserInterface)ui).LevelNumber = level;
 		foreach(KeyValuePair<string, string> setting in settings){
 			FieldInfo field = ui.GetType().GetField(setting.Key);
-			if(field != null && setting.Key != "Levels")
-				field.SetValue(ui, Convert.ChangeType(setting.Value, field.FieldType));
+			if(field != null && setting.Key != "Levels") // a picture's field gets a blank picture of that name
+				field.SetValue(ui, field.FieldType == typeof(Texture2D) ? new Texture2D(0, 0) { name = setting.Value } : Convert.ChangeType(setting.Value, field.FieldType));
 		}
 		foreach(MonoBehaviour script in Object.FindObjectsOfType(typeof(MonoBehaviour)))
 			script.Message("Awake");

@@ -45,7 +45,8 @@ public class HostTests {
 		Assert.Contains("Button OptionsButton (10, 10, 68.57, 68.57)", plain);
 		Assert.DoesNotContain("CloseButton", plain);
 		Assert.DoesNotContain("banner", plain);
-		string full = Host("", "BTMultiplayer=true", "BannerShow=true", "platform=Android");
+		string full = Host("", "BTMultiplayer=true", "BannerShow=true", "platform=Android", "MainMenuTitle=Title");
+		Assert.Contains("DrawTexture Title (34.29, 0, 765.71, 342.86)", full);
 		Assert.Contains("Label \"Single player\"", full);
 		Assert.Contains("Label \"Multiplayer\"", full);
 		Assert.Contains("Button CloseButton", full);
@@ -55,18 +56,20 @@ public class HostTests {
 	[Fact]
 	public void PlayLoadsTheFirstLevelOrOpensTheLevelSelect(){
 		Assert.Contains("Scene 1", Host("click 400 350\n"));
-		string select = Host("click 400 350\n\n", "LevelChange=true");
+		string select = Host("click 400 350\n\nclick 485 220\n", "LevelChange=true");
 		Assert.Contains("Button Level3", select);
 		Assert.DoesNotContain("Scene 1", select);
+		Assert.Contains("Scene 3", select);
 	}
 
 	[Fact]
 	public void LevelSelectLoadsOpenLevelsOnlyAndGoesBack(){
-		string output = Host("click 400 350\nclick 383 220\nclick 750 40\nclick 400 350\nclick 280 220\n", "LevelChange=true", "LockedLevels=true");
-		Assert.Contains("Button LockedButton (348.57, 188.57, 68.57, 68.57)", output);
-		Assert.DoesNotContain("Scene 2", output);
+		File.WriteAllText(Prefs, "completed=1\n");
+		string output = Restart("click 400 350\nclick 485 220\nclick 750 40\nclick 400 350\nclick 383 220\n", "en_US.UTF-8", "LevelChange=true", "LockedLevels=true");
+		Assert.Contains("Button LockedButton (451.43, 188.57, 68.57, 68.57)", output);
+		Assert.DoesNotContain("Scene 3", output);
 		Assert.True(output.LastIndexOf("Button OptionsButton") > output.IndexOf("Button LockedButton"));
-		Assert.Contains("Scene 1", output);
+		Assert.Contains("Scene 2", output);
 	}
 
 	[Fact]
