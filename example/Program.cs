@@ -10,6 +10,7 @@ using Object = UnityEngine.Object;
 
 public static class Program {
 	static Dictionary<string, string> settings;
+	static int levels; // the menu's level pictures
 	static HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
 
 	public static void Main(string[] args){
@@ -17,7 +18,8 @@ public static class Program {
 		settings = args.Select(a => a.Split('=', 2)).ToDictionary(p => p[0], p => p[1]);
 		if(settings.ContainsKey("platform"))
 			Application.platform = Enum.Parse<RuntimePlatform>(settings["platform"]);
-		Application.levelCount = Pictures().Length + 1;
+		levels = settings.ContainsKey("Levels") ? int.Parse(settings["Levels"]) : 3;
+		Application.levelCount = levels + 1;
 		Screen.width = 800;
 		Screen.height = 480;
 		Build(0);
@@ -58,12 +60,6 @@ public static class Program {
 		PlayerPrefs.Save();
 	}
 
-	static Texture2D[] Pictures(){
-		string levels;
-		int count = settings.TryGetValue("Levels", out levels) ? int.Parse(levels) : 3;
-		return Enumerable.Range(1, count).Select(i => new Texture2D(0, 0) { name = "Level" + i }).ToArray();
-	}
-
 	static void Build(int level){
 		foreach(Object o in Object.FindObjectsOfType(typeof(Object)))
 			Object.Destroy(o);
@@ -79,7 +75,7 @@ public static class Program {
 			if(field.FieldType == typeof(string) && field.GetValue(ui) == null)
 				field.SetValue(ui, "");
 		if(ui is MainMenu)
-			((MainMenu)ui).Levels = Pictures();
+			((MainMenu)ui).Levels = Enumerable.Range(1, levels).Select(i => new Texture2D(0, 0) { name = "Level" + i }).ToArray();
 		else
 			((UserInterface)ui).LevelNumber = level;
 		foreach(KeyValuePair<string, string> setting in settings){
