@@ -311,6 +311,7 @@ public class MainMenu : ParentInterface{
 
 	void OnGUI(){
 		base.OnGUI();
+		DrawBackground();
 		if(Application.isLoadingLevel){
 			DrawLoad();
 		}
@@ -330,7 +331,6 @@ public class MainMenu : ParentInterface{
 				break;
 			}
 		}
-		DrawBackground();
 
 		
 

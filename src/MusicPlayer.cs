@@ -56,7 +56,7 @@ public class MusicPlayer:MonoBehaviour {
 
     void PlayRandomTrack()
     {
-        int i = (int)(Random.value * sounds.Count);
+        int i = Mathf.Min((int)(Random.value * sounds.Count), sounds.Count - 1);
         Play(i);
     }
 

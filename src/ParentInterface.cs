@@ -142,7 +142,7 @@ public class ParentInterface : MonoBehaviour {
 
     	Rect all = new Rect(centerRect.x - Interface.defaultButtonSizeX*1.5f,
 							centerRect.y,
-							centerRect.width + Interface.defaultButtonSizeX*3,
+							centerRect.width + Interface.defaultButtonSizeX*1.5f + rightWidth,
 							centerRect.height);
 
 		return GUI.Button(all, string.Empty, new GUIStyle());
@@ -183,8 +183,8 @@ public class ParentInterface : MonoBehaviour {
 		foreach(Touch t in Input.touches)
 			if(t.position.x>=rect.x)
 				if(t.position.x<=rect.x+rect.width)
-					if(t.position.y >= fullScreen.height-rect.y-rect.height)
-						if(t.position.y <= fullScreen.height-rect.y)
+					if(t.position.y >= Screen.height-rect.y-rect.height)
+						if(t.position.y <= Screen.height-rect.y)
 							return true;
 		return false;
 
@@ -195,15 +195,15 @@ public class ParentInterface : MonoBehaviour {
 		foreach(Touch t in Input.touches)
 			if(t.position.x>=rect.x)
 				if(t.position.x<=rect.x+rect.width)
-					if(t.position.y >= fullScreen.height-rect.y-rect.height)
-						if(t.position.y <= fullScreen.height-rect.y){
+					if(t.position.y >= Screen.height-rect.y-rect.height)
+						if(t.position.y <= Screen.height-rect.y){
 							if(onEnd){
 								return t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled;
 							}
 							else
 								return true;
 						}
-		return GUI.Button(rect,new Texture2D(0,0),new GUIStyle());
+		return GUI.Button(rect,string.Empty,new GUIStyle());
 
 	}
 

@@ -97,6 +97,6 @@ public class SoundPlayer:MonoBehaviour {
             if (currentSound.Key.Contains(name))
                 foundedKeys.Add(currentSound.Key);  
         }
-        return foundedKeys[((int)(Random.value*foundedKeys.Count))];
+        return foundedKeys[Mathf.Min((int)(Random.value*foundedKeys.Count), foundedKeys.Count - 1)];
     }
 }

@@ -13,6 +13,7 @@ public class UserInterface : ParentInterface
 	Texture2D 			PauseButton = null;
 	Texture2D 			MenuButton = null;
 	Texture2D 			RestartButton = null;
+	InterfaceMode		SoundPlayedMode = InterfaceMode.None;
 	
 	public float PauseTimeScale = 0;
 	public float WinTimeScale = 0;
@@ -54,7 +55,9 @@ public class UserInterface : ParentInterface
 
 	void OnWin ()
 	{
-		SoundPlayer.PlaySound ("win", false);
+		if (SoundPlayedMode != Mode)
+			SoundPlayer.PlaySound ("win", false);
+		SoundPlayedMode = Mode;
 		if (CompletedLevelStore)
 			SaveProgress ();
 		Time.timeScale = WinTimeScale;
@@ -79,7 +82,9 @@ public class UserInterface : ParentInterface
 
 	void OnGameOver ()
 	{
-		SoundPlayer.PlaySound ("loose", false);
+		if (SoundPlayedMode != Mode)
+			SoundPlayer.PlaySound ("loose", false);
+		SoundPlayedMode = Mode;
 		Time.timeScale = GameOverTimeScale;
 		ShadowLabel (centerTextRect, Localizator.GetString ("Game Over!"));
 		if (GUI.Button (centerLeftButton, MenuButton, new GUIStyle ()))

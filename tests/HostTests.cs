@@ -45,7 +45,8 @@ public class HostTests {
 		Assert.Contains("Button OptionsButton (10, 10, 68.57, 68.57)", plain);
 		Assert.DoesNotContain("CloseButton", plain);
 		Assert.DoesNotContain("banner", plain);
-		string full = Host("", "BTMultiplayer=true", "BannerShow=true", "platform=Android", "MainMenuTitle=Title");
+		string full = Host("", "BTMultiplayer=true", "BannerShow=true", "platform=Android", "MainMenuTitle=Title", "MainMenuBackground=Back");
+		Assert.True(full.IndexOf("DrawTexture Back") < full.IndexOf("DrawTexture LeftPlayPart"));
 		Assert.Contains("DrawTexture Title (34.29, 0, 765.71, 342.86)", full);
 		Assert.Contains("Label \"Single player\"", full);
 		Assert.Contains("Label \"Multiplayer\"", full);
@@ -117,9 +118,9 @@ public class HostTests {
 
 	[Fact]
 	public void WinSavesTheProgressNeverLowerAndOffersTheNextLevelOnlyWhereThereIsOne(){
-		string output = Host("click 400 350\nwin\n", "CompletedLevelStore=true");
+		string output = Host("click 400 350\nwin\n\n", "CompletedLevelStore=true");
 		Assert.Contains("Label \"You won!\"", output);
-		Assert.Contains("PlayClipAtPoint win", output);
+		Assert.Equal(1, Count(output, "PlayClipAtPoint win"));
 		Assert.Contains("Button MenuButton", output);
 		Assert.Contains("Button PlayButton", output);
 		Assert.Contains("completed=1", File.ReadAllText(Prefs));
@@ -130,9 +131,9 @@ public class HostTests {
 
 	[Fact]
 	public void GameOverShowsMenuAndRestart(){
-		string output = Host("click 400 350\nlose\n");
+		string output = Host("click 400 350\nlose\n\n");
 		Assert.Contains("Label \"Game Over!\"", output);
-		Assert.Contains("PlayClipAtPoint loose", output);
+		Assert.Equal(1, Count(output, "PlayClipAtPoint loose"));
 		Assert.Contains("Button RestartButton", output);
 		Assert.DoesNotContain("Button PlayButton", output);
 	}

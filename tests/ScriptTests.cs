@@ -64,8 +64,9 @@ public class ScriptTests {
 		Interface.BannerShow = true;
 		GameInterface ui = new GameObject("Main Camera").AddComponent<GameInterface>();
 		Printed(() => ui.Message("Start"));
-		Rect rect = new Rect(100, 100, 50, 50); // touches count from the bottom of the screen above the banner, 420
-		Input.touches = new[] { new Touch { position = new Vector2(120, 300), phase = TouchPhase.Began } };
+		Rect rect = new Rect(100, 100, 50, 50); // touches count from the bottom of the screen, 480
+		Input.touches = new[] { new Touch { position = new Vector2(120, 360), phase = TouchPhase.Began } };
+		int textures = Object.FindObjectsOfType(typeof(Texture2D)).Length;
 		Printed(() => {
 			Assert.True(ui.Tap(rect, false));
 			Assert.False(ui.Tap(rect, true));
@@ -77,6 +78,7 @@ public class ScriptTests {
 			GUI.click = new Vector2(120, 120);
 			Assert.True(ui.Tap(rect, false));
 		});
+		Assert.Equal(textures, Object.FindObjectsOfType(typeof(Texture2D)).Length);
 		Input.mousePosition = new Vector3(10, 10, 0);
 		Assert.True(ui.OnBanner());
 		Input.mousePosition = new Vector3(10, 100, 0);

@@ -245,6 +245,10 @@ namespace UnityEngine {
 			return Math.Min(a, b);
 		}
 
+		public static int Min(int a, int b){
+			return Math.Min(a, b);
+		}
+
 		public static float Abs(float f){
 			return Math.Abs(f);
 		}
@@ -295,7 +299,9 @@ namespace UnityEngine {
 	}
 
 	public class Texture2D : Object {
-		public Texture2D(int width, int height){}
+		public Texture2D(int width, int height){
+			Register(); // a native texture, live until destroyed
+		}
 	}
 
 	public class TextAsset : Object {
