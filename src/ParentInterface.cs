@@ -47,7 +47,7 @@ public class ParentInterface : MonoBehaviour {
 
 	protected void OnGUI(){
 			if(Interface.BannerShow)
-				GUI.DrawTexture(bannerRect, Banner, ScaleMode.StretchToFill);;
+				GUI.DrawTexture(bannerRect, Banner, ScaleMode.StretchToFill);
 	}
 
 
