@@ -235,10 +235,10 @@ public class MainMenu : ParentInterface{
 	}
 
 	void DrawLevelChoose(){
-		int completedLevev = PlayerPrefs.GetInt("completed");
+		int completedLevel = PlayerPrefs.GetInt("completed");
 		for (int i = 0; i < Levels.Length; i++) {
 			if(LockedLevels){
-				if(i<=completedLevev){
+				if(i<=completedLevel){
 					if(GUI.Button(levelsRects[i],Levels[i],new GUIStyle())){
 						Loader.LoadLevel(i);
 					}

@@ -99,8 +99,8 @@ public class UserInterface : ParentInterface
 
 	void SaveProgress ()
 	{
-		int i = PlayerPrefs.GetInt ("completed");
-		if (i < LevelNumber)
+		int completedLevel = PlayerPrefs.GetInt ("completed");
+		if (completedLevel < LevelNumber)
 		{
 			PlayerPrefs.SetInt ("completed", LevelNumber);
 			PlayerPrefs.Save ();
