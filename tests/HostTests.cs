@@ -7,7 +7,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// The jobs as the README runs them: the example host, its arguments and typed commands, and what it prints.
+// What the README runs: the example host, its arguments and typed commands, and what it prints.
 // At 800x480: Play (400 350), Multiplayer (400 320), Options (40 40), top right Close, Back or Pause (750 40),
 // level pictures (280 220), (383 220), (485 220); centre left, centre and centre right buttons (297 240), (400 240), (503 240).
 public class HostTests {
