@@ -46,7 +46,7 @@ public class HostTests {
 		Assert.DoesNotContain("CloseButton", plain);
 		Assert.DoesNotContain("banner", plain);
 		string full = Host("", "BTMultiplayer=true", "BannerShow=true", "platform=Android", "MainMenuTitle=Title", "MainMenuBackground=Back");
-		Assert.True(full.IndexOf("DrawTexture Back") < full.IndexOf("DrawTexture LeftPlayPart"));
+		Assert.InRange(full.IndexOf("DrawTexture Back (0, 0, 800, 420)"), 0, full.IndexOf("DrawTexture LeftPlayPart"));
 		Assert.Contains("DrawTexture Title (34.29, 0, 765.71, 342.86)", full);
 		Assert.Contains("Label \"Single player\"", full);
 		Assert.Contains("Label \"Multiplayer\"", full);
