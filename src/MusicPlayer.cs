@@ -21,10 +21,8 @@ public class MusicPlayer:MonoBehaviour {
 
 
     void LoadSounds(){
-        Object[] s = Resources.LoadAll("Music");
-        foreach (Object o in s){
-            AudioClip currentSound = (AudioClip)o;
-            sounds.Add(currentSound);
+        foreach (Object o in Resources.LoadAll("Music")){
+            sounds.Add((AudioClip)o);
         }
     }
 

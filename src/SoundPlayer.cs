@@ -20,8 +20,7 @@ public class SoundPlayer:MonoBehaviour {
 	}
 
     void LoadSounds(){
-        Object[] s = Resources.LoadAll("Sounds");
-        foreach (Object o in s){
+        foreach (Object o in Resources.LoadAll("Sounds")){
             AudioClip currentSound = (AudioClip)o;
             sounds.Add(currentSound.name, currentSound);    
         }
