@@ -148,11 +148,8 @@ public class MainMenu : ParentInterface{
 			levelsRects = new Rect[Levels.Length];
 			levelButtonSizeX = Interface.defaultButtonSizeX*LevelButtonSizeCoeff;
 			levelButtonSizeY = Interface.defaultButtonSizeY*LevelButtonSizeCoeff;
-			float xPos;
-			float yPos;
-			
-			xPos = Screen.width/2 - LevelChooseColumns*(levelButtonSizeX + Interface.defaultButtonSizeX/2)/2;
-			yPos = Screen.height/2 - LevelChooseRows*(levelButtonSizeY + Interface.defaultButtonSizeY/2)/2;
+			float xPos = Screen.width/2 - LevelChooseColumns*(levelButtonSizeX + Interface.defaultButtonSizeX/2)/2;
+			float yPos = Screen.height/2 - LevelChooseRows*(levelButtonSizeY + Interface.defaultButtonSizeY/2)/2;
 			
 			for (int i = 0; i < Levels.Length; i++){
 				int row = i/LevelChooseColumns;
