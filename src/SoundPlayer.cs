@@ -91,11 +91,11 @@ public class SoundPlayer:MonoBehaviour {
 
     static string GetRandomSound(string name)
     {
-        List<string> foundedKeys = new List<string>();
+        List<string> matchingKeys = new List<string>();
         foreach (KeyValuePair<string, AudioClip> currentSound in sounds){
             if (currentSound.Key.Contains(name))
-                foundedKeys.Add(currentSound.Key);  
+                matchingKeys.Add(currentSound.Key);  
         }
-        return foundedKeys[Mathf.Min((int)(Random.value*foundedKeys.Count), foundedKeys.Count - 1)];
+        return matchingKeys[Mathf.Min((int)(Random.value*matchingKeys.Count), matchingKeys.Count - 1)];
     }
 }
