@@ -13,12 +13,12 @@ public static class Interface {
 	}
 
 	public static void Reinit(){
-		float wideSize = Mathf.Min(Screen.width, Screen.height);
-		defaultButtonSizeX = wideSize/7; //seven buttons side by side in the main menu
+		float shortSide = Mathf.Min(Screen.width, Screen.height);
+		defaultButtonSizeX = shortSide/7; //seven buttons side by side in the main menu
 		defaultButtonSizeY = defaultButtonSizeX;
 		if(BannerShow){
 			bannerSizeX = Screen.width;
-			bannerSizeY = wideSize/8;
+			bannerSizeY = shortSide/8;
 		}
 		else{
 			bannerSizeX = 0;

@@ -129,9 +129,9 @@ public class MainMenu : ParentInterface{
 			onePlayerRect = new Rect(Screen.width/2- Interface.defaultButtonSizeX*2,Screen.height/2-Interface.defaultButtonSizeY*1.25f,Interface.defaultButtonSizeX*4,Interface.defaultButtonSizeY*1.5f);
 			twoPlayerRect = new Rect(Screen.width/2- Interface.defaultButtonSizeX*2.4f,onePlayerRect.y + onePlayerRect.height + Interface.defaultButtonSizeY*0.25f, Interface.defaultButtonSizeX*3.75f,Interface.defaultButtonSizeY*1.5f);
 		}
-		float wideSize = Mathf.Min(Screen.width,Screen.height);
-		float loadingWideRectSize = wideSize/2;
-		float loadingRectSize = wideSize/8;
+		float shortSide = Mathf.Min(Screen.width,Screen.height);
+		float loadingWideRectSize = shortSide/2;
+		float loadingRectSize = shortSide/8;
 		loadingRect = new Rect(Screen.width/2-loadingWideRectSize/2,
 		                       Screen.height*55/60 - loadingRectSize*1.5f-Interface.defaultButtonSizeY/2,
 		                       loadingWideRectSize,

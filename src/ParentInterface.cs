@@ -109,18 +109,18 @@ public class ParentInterface : MonoBehaviour {
 	}
 
 	void InitStyles(){
-		float wideSize = Mathf.Min(Screen.width,Screen.height);
+		float shortSide = Mathf.Min(Screen.width,Screen.height);
 
 		TextStyle = new GUIStyle();
 		TextStyle.normal.textColor = new Color(0.5372549f,0.36078431372549016f,0.10588235294117647f);
 		TextStyle.fontStyle = FontStyle.Bold;
 		TextStyle.alignment = TextAnchor.MiddleCenter;
-        TextStyle.fontSize = (int) (wideSize / FontCoeff);
+        TextStyle.fontSize = (int) (shortSide / FontCoeff);
 
 		ShadowTextStyle = new GUIStyle();
 		ShadowTextStyle.fontStyle = FontStyle.Bold;
 		ShadowTextStyle.alignment = TextAnchor.MiddleCenter;
-        ShadowTextStyle.fontSize = (int) (wideSize / FontCoeff);
+        ShadowTextStyle.fontSize = (int) (shortSide / FontCoeff);
         ShadowTextStyle.normal.textColor = ShadowColor;
 	}
 
