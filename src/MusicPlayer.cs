@@ -21,8 +21,8 @@ public class MusicPlayer:MonoBehaviour {
 
 
     void LoadSounds(){
-        foreach (Object o in Resources.LoadAll("Music")){
-            sounds.Add((AudioClip)o);
+        foreach (AudioClip track in Resources.LoadAll("Music")){
+            sounds.Add(track);
         }
     }
 

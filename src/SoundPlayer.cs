@@ -20,8 +20,7 @@ public class SoundPlayer:MonoBehaviour {
 	}
 
     void LoadSounds(){
-        foreach (Object o in Resources.LoadAll("Sounds")){
-            AudioClip currentSound = (AudioClip)o;
+        foreach (AudioClip currentSound in Resources.LoadAll("Sounds")){
             sounds.Add(currentSound.name, currentSound);    
         }
     }
